@@ -247,10 +247,10 @@ namespace PelvaVik
         /// </summary>
         private System.Windows.Forms.Timer myTimer = new System.Windows.Forms.Timer();
 
-        [ControlReference("Start Client")]
+        [ControlReference("OnButton")]
         private ButtonWrapper OnButton;
 
-        [ControlReference("Close Client")]
+        [ControlReference("OffButton")]
         private ButtonWrapper OffButton;
 
         [ControlEvent("OnButton", "Click")]
@@ -267,6 +267,20 @@ namespace PelvaVik
                 // 1000 ms gives one send attempt per second.
                 myTimer.Interval = 1000;
                 myTimer.Start();
+            }
+            catch (Exception ex)
+            {
+                errorLogging.LogError(errorLogFile, ex);
+            }
+        }
+
+        [ControlEvent("OffButton", "Click")]
+        private void offClick(object sender, ControlEventArgs args)
+        {
+            try
+            {
+                if (myform != null)
+                    myform.Invoke(new delempty(formthreadkill));
             }
             catch (Exception ex)
             {

@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Decal.Adapter;
+using PelvaVik;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class PluginTests
+{
+    private static HostWindow load()
+    {
+        HostWindow window = new HostWindow(typeof(PluginCore).Assembly.Location, "PelvaVik.PluginCore");
+        window.Show();
+        return window;
+    }
+
+    private static void click(HostWindow window, string name)
+    {
+        ((Button)window.Controls.Find(name, true)[0]).PerformClick();
+    }
+
+    // Pumps the host's messages, so its timer ticks, until the condition holds or five seconds pass.
+    private static void wait(Func<bool> condition)
+    {
+        for (int i = 0; i < 250 && !condition(); i++)
+        {
+            Application.DoEvents();
+            Thread.Sleep(20);
+        }
+        Assert.True(condition());
+    }
+
+    private static Form2 client(HostWindow window)
+    {
+        return (Form2)typeof(PluginCore).GetField("myform", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window.plugin);
+    }
+
+    [Fact]
+    public void chat_lines_reach_the_plugin_until_shutdown()
+    {
+        HostWindow window = load();
+        Assert.Equal("Start Client", window.Controls.Find("OnButton", true)[0].Text);
+        Assert.Equal("Close Client", window.Controls.Find("OffButton", true)[0].Text);
+        window.host.Actions.InvokeChatParser("hello");
+        Assert.Equal("hello", Globals.to_chat_string);
+        window.Close();
+        window.host.Actions.InvokeChatParser("after shutdown");
+        Assert.Equal("hello", Globals.to_chat_string);
+    }
+
+    [Fact]
+    public void client_window_relays_chat_both_ways_until_closed()
+    {
+        HostWindow window = load();
+        click(window, "OnButton");
+        wait(() => client(window) != null && client(window).IsHandleCreated);
+        Form2 form = client(window);
+        ListBox lines = form.Controls.OfType<ListBox>().Single();
+        window.host.Actions.InvokeChatParser("line in");
+        wait(() => lines.Items.Contains("line in"));
+
+        form.Invoke(new MethodInvoker(delegate
+        {
+            form.Controls.OfType<TextBox>().Single().Text = "line out";
+            form.Controls.OfType<Button>().Single().PerformClick();
+        }));
+        Assert.Equal("line out", Globals.chatbox_string);
+        wait(() => Globals.to_chat_string == "line out");
+        Assert.Null(Globals.chatbox_string);
+
+        click(window, "OffButton");
+        Assert.Null(client(window));
+        Assert.True(form.IsDisposed);
+        window.host.Actions.InvokeChatParser("after close");
+        Assert.DoesNotContain("after close", lines.Items.Cast<string>());
+        window.Close();
+    }
+
+    [Fact]
+    public void failed_sends_are_appended_to_the_error_log()
+    {
+        HostWindow window = load();
+        PluginCore plugin = (PluginCore)window.plugin;
+        File.Delete(plugin.errorLogFile);
+        plugin.out_string();
+        plugin.out_string();
+        string log = File.ReadAllText(plugin.errorLogFile);
+        Assert.Equal(2, log.Split(new[] { "ArgumentNullException" }, StringSplitOptions.None).Length - 1);
+        window.Close();
+    }
+
+    [Fact]
+    public void chat_lines_before_the_client_window_has_a_handle_are_dropped()
+    {
+        new Form2(null).chat_string();
+    }
+}
