@@ -181,6 +181,7 @@ namespace PelvaVik
             // Application.Run starts a message loop on this thread and blocks until the form
             // closes, so the thread lives as long as the window does.
             Application.Run(myform);
+            myform = null;
             
         }
 
@@ -231,6 +232,7 @@ namespace PelvaVik
             try
             {
                 // Same rule as Startup: a throw here skips the remaining teardown steps.
+                myTimer.Dispose();
                 destroyChatEvents();
                 destroyCharStats();
                 destroyWorldFilter();
@@ -259,9 +261,12 @@ namespace PelvaVik
             try
             {
                 // The window gets its own thread so its message loop runs apart from the game
-                // client's.
+                // client's. One window at a time: its thread lives as long as it does.
+                if (formthread != null && formthread.IsAlive)
+                    return;
                 formthread = new System.Threading.Thread(new ThreadStart(formthreadstartup));
                 formthread.Start();
+                myTimer.Tick -= new EventHandler(TimerEventProcessor);
                 myTimer.Tick += new EventHandler(TimerEventProcessor);
                 myTimer.Enabled = true;
                 // 1000 ms gives one send attempt per second.

@@ -82,6 +82,29 @@ public class PluginTests
     }
 
     [Fact]
+    public void shutdown_after_the_client_window_closed_itself_unhooks_chat_and_stops_sending()
+    {
+        HostWindow window = load();
+        click(window, "OnButton");
+        wait(() => client(window) != null && client(window).IsHandleCreated);
+        Form2 form = client(window);
+        form.Invoke(new MethodInvoker(form.Close));
+        wait(() => client(window) == null);
+        window.Close();
+        window.host.Actions.InvokeChatParser("after shutdown");
+        Assert.NotEqual("after shutdown", Globals.to_chat_string);
+
+        Globals.chatbox_string = "queued";
+        for (int i = 0; i < 75; i++)
+        {
+            Application.DoEvents();
+            Thread.Sleep(20);
+        }
+        Assert.Equal("queued", Globals.chatbox_string);
+        Globals.chatbox_string = null;
+    }
+
+    [Fact]
     public void failed_sends_are_appended_to_the_error_log()
     {
         HostWindow window = load();
