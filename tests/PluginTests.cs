@@ -24,20 +24,33 @@ public class PluginTests
         ((Button)window.Controls.Find(name, true)[0]).PerformClick();
     }
 
-    // Pumps the host's messages, so its timer ticks, until the condition holds or five seconds pass.
-    private static void wait(Func<bool> condition)
+    // Pumps the host's messages, so its timer ticks, until the condition holds or the rounds of
+    // 20 ms run out.
+    private static bool pump(Func<bool> condition, int rounds)
     {
-        for (int i = 0; i < 250 && !condition(); i++)
+        for (int i = 0; i < rounds && !condition(); i++)
         {
             Application.DoEvents();
             Thread.Sleep(20);
         }
-        Assert.True(condition());
+        return condition();
+    }
+
+    private static void wait(Func<bool> condition)
+    {
+        Assert.True(pump(condition, 250));
     }
 
     private static Form2 client(HostWindow window)
     {
         return (Form2)typeof(PluginCore).GetField("myform", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window.plugin);
+    }
+
+    private static Form2 start_client(HostWindow window)
+    {
+        click(window, "OnButton");
+        wait(() => client(window) != null && client(window).IsHandleCreated);
+        return client(window);
     }
 
     [Fact]
@@ -57,9 +70,7 @@ public class PluginTests
     public void client_window_relays_chat_both_ways_until_closed()
     {
         HostWindow window = load();
-        click(window, "OnButton");
-        wait(() => client(window) != null && client(window).IsHandleCreated);
-        Form2 form = client(window);
+        Form2 form = start_client(window);
         ListBox lines = form.Controls.OfType<ListBox>().Single();
         window.host.Actions.InvokeChatParser("line in");
         wait(() => lines.Items.Contains("line in"));
@@ -85,9 +96,7 @@ public class PluginTests
     public void shutdown_after_the_client_window_closed_itself_unhooks_chat_and_stops_sending()
     {
         HostWindow window = load();
-        click(window, "OnButton");
-        wait(() => client(window) != null && client(window).IsHandleCreated);
-        Form2 form = client(window);
+        Form2 form = start_client(window);
         form.Invoke(new MethodInvoker(form.Close));
         wait(() => client(window) == null);
         window.Close();
@@ -95,11 +104,7 @@ public class PluginTests
         Assert.NotEqual("after shutdown", Globals.to_chat_string);
 
         Globals.chatbox_string = "queued";
-        for (int i = 0; i < 75; i++)
-        {
-            Application.DoEvents();
-            Thread.Sleep(20);
-        }
+        pump(() => false, 75);
         Assert.Equal("queued", Globals.chatbox_string);
         Globals.chatbox_string = null;
     }
