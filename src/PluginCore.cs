@@ -53,7 +53,7 @@ namespace PelvaVik
         {
 
             //////////////////GET STRINGS ADDED TO CHATBOX
-            Globals.to_chat_string = (e.Text.ToString().TrimEnd('\n'));
+            Globals.to_chat_string = e.Text.TrimEnd('\n');
             // Each chat line overwrites to_chat_string before chat_string is called, so only the
             // latest line is held. Lines that arrive before the window exists are stored but not
             // passed on.
