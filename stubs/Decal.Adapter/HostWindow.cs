@@ -34,8 +34,8 @@ namespace Decal.Adapter
             core.show_line = delegate (string line) { chat_box.Items.Add(line); };
 
             XmlDocument xml = new XmlDocument();
-            ViewAttribute viewName = (ViewAttribute)Attribute.GetCustomAttribute(type, typeof(ViewAttribute));
-            xml.Load(type.Assembly.GetManifestResourceStream(viewName.resource));
+            ViewAttribute viewAttribute = (ViewAttribute)Attribute.GetCustomAttribute(type, typeof(ViewAttribute));
+            xml.Load(type.Assembly.GetManifestResourceStream(viewAttribute.resource));
             Text = xml.DocumentElement.GetAttribute("title") + " - game client (stand-in)";
             view.Height = number(xml.DocumentElement, "height");
             foreach (XmlElement control in xml.GetElementsByTagName("control"))
